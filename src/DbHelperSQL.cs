@@ -5,39 +5,35 @@ using System.Data.SqlClient;
 namespace Pelderia.DBUtility
 {
     /// <summary>
-    /// Runs SQL on the connection string and provider factory that the caller sets.
+    /// Runs SQL on the connection string and provider that the caller sets; parms are names and values in turn.
     /// </summary>
     public abstract class DbHelperSQL
     {
         public static string connectionString = string.Empty;
         public static DbProviderFactory Factory = SqlClientFactory.Instance;
 
-        /// <summary>
-        /// Runs a query; parms are parameter names and values in pairs.
-        /// </summary>
         public static DataTable Query(string SQLString, params object[] parms)
         {
-            using (DbConnection connection = Factory.CreateConnection())
-            {
-                DataTable dt = new DataTable();
-                dt.Load(PrepareCommand(connection, SQLString, parms).ExecuteReader());
-                return dt;
-            }
+            DataTable dt = new DataTable();
+            dt.Load(PrepareCommand(SQLString, parms).ExecuteReader(CommandBehavior.CloseConnection));
+            return dt;
         }
 
         /// <summary>
-        /// Runs a statement; returns the rows affected.
+        /// Returns the rows affected.
         /// </summary>
         public static int ExecuteSql(string SQLString, params object[] parms)
         {
-            using (DbConnection connection = Factory.CreateConnection())
+            DbCommand cmd = PrepareCommand(SQLString, parms);
+            using (cmd.Connection)
             {
-                return PrepareCommand(connection, SQLString, parms).ExecuteNonQuery();
+                return cmd.ExecuteNonQuery();
             }
         }
 
-        private static DbCommand PrepareCommand(DbConnection connection, string SQLString, object[] parms)
+        private static DbCommand PrepareCommand(string SQLString, object[] parms)
         {
+            DbConnection connection = Factory.CreateConnection();
             connection.ConnectionString = connectionString;
             connection.Open();
             DbCommand cmd = connection.CreateCommand();

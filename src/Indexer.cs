@@ -85,6 +85,7 @@ namespace Pelderia.Search
                 docForum.Add(new Field("mainAuthor", dr["AuthorName"].ToString().Trim(), Field.Store.YES, Field.Index.UN_TOKENIZED));
                 docForum.Add(new Field("mainAuthorId", dr["AuthorId"].ToString().Trim(), Field.Store.YES, Field.Index.UN_TOKENIZED));
                 docForum.Add(new Field("mainPostId", dr["PostId"].ToString().Trim(), Field.Store.YES, Field.Index.UN_TOKENIZED));
+                docForum.Add(new Field("ForumId", dr["ForumId"].ToString().Trim(), Field.Store.YES, Field.Index.UN_TOKENIZED));
                 docForum.Add(new Field("PostTitle", dr["PostTitle"].ToString().Trim(), Field.Store.YES, Field.Index.TOKENIZED));
                 docForum.Add(new Field("PostContent", Pelderia.DBUtility.Common.GetParserHtml(dr["PostContent"].ToString().Trim()), Field.Store.YES, Field.Index.TOKENIZED));
 

@@ -12,7 +12,7 @@ using Pelderia.BLL;
 namespace Pelderia.Search
 {
     /// <summary>
-    /// Search side over the index written by Indexer; Query and ShowHits return no rows.
+    /// Search side over the index written by Indexer.
     /// </summary>
     public class Searcher
     {
@@ -56,18 +56,47 @@ namespace Pelderia.Search
         public DataTable Query(string strQuery, string[] strField, string[] strCategory, int nStart, int nCount, out int resultCount)
         {
             resultCount = 0;
-            Query query = null;
+            Query query = new MultiFieldQueryParser(strField, new ChineseAnalyzer()).Parse(strQuery);
+            //只查所选论坛的主贴
+            if (strCategory != null && strCategory.Length > 0)
+            {
+                BooleanQuery forumQuery = new BooleanQuery();
+                foreach (string forumId in strCategory)
+                {
+                    forumQuery.Add(new TermQuery(new Term("ForumId", forumId)), BooleanClause.Occur.SHOULD);
+                }
+                BooleanQuery boolQuery = new BooleanQuery();
+                boolQuery.Add(query, BooleanClause.Occur.MUST);
+                boolQuery.Add(forumQuery, BooleanClause.Occur.MUST);
+                query = boolQuery;
+            }
 
-            // The query is still null when passed to Search.
             Hits resultHits = indexSearcher.Search(query);
-            // Always returns null with resultCount 0.
-            return null;
+            resultCount = resultHits.Length();
+            //只留第nStart到nStart + nCount - 1条
+            DataTable tb = ShowHits(resultHits);
+            for (int i = tb.Rows.Count - 1; i >= 0; i--)
+            {
+                if (i < nStart || i >= nStart + nCount)
+                {
+                    tb.Rows.RemoveAt(i);
+                }
+            }
+            return tb;
         }
 
         public DataTable ShowHits(Hits resultHits)
         {
             DataTable tb = new DataTable();
-
+            tb.Columns.Add("mainPostId");
+            tb.Columns.Add("mainAuthor");
+            tb.Columns.Add("PostTitle");
+            tb.Columns.Add("PostContent");
+            for (int i = 0; i < resultHits.Length(); i++)
+            {
+                Document doc = resultHits.Doc(i);
+                tb.Rows.Add(doc.Get("mainPostId"), doc.Get("mainAuthor"), doc.Get("PostTitle"), doc.Get("PostContent"));
+            }
             return tb;
         }
     }
