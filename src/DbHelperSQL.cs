@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 namespace Pelderia.DBUtility
 {
     /// <summary>
-    /// Runs SQL on the connection string and provider that the caller sets; parms are names and values in turn.
+    /// Runs SQL on the caller's connection string and provider; parms are names and values in turn.
     /// </summary>
     public abstract class DbHelperSQL
     {
@@ -19,9 +19,6 @@ namespace Pelderia.DBUtility
             return dt;
         }
 
-        /// <summary>
-        /// Returns the rows affected.
-        /// </summary>
         public static int ExecuteSql(string SQLString, params object[] parms)
         {
             DbCommand cmd = PrepareCommand(SQLString, parms);

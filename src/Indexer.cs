@@ -44,6 +44,7 @@ namespace Pelderia.Search
             int UnIndexMainPostId = _indexSearcherBll.GetUnIndexMainPostId();
             //获得未索引回复ID
             int UnIndexReplyPostId = _indexSearcherBll.GetUnIndexReplyPostId();
+            int IndexedReplyPostId = UnIndexReplyPostId;
 
             //获得未被索引主贴集
             DataTable dt = _indexSearcherBll.GetUnindexMainPost(UnIndexMainPostId);
@@ -55,9 +56,9 @@ namespace Pelderia.Search
                 System.IO.Directory.CreateDirectory(_strIndexDir); //创建目录
             }
 
-            // The third argument true makes Lucene create a new index, discarding any existing one
-            // in the directory, regardless of _bIncrease.
-            _indexWriter = new IndexWriter(_strIndexDir, cnAnalyzer, true); //IndexWriter对象
+            // The third argument is true for a new index, discarding any existing one in the
+            // directory, and false when _bIncrease adds to it.
+            _indexWriter = new IndexWriter(_strIndexDir, cnAnalyzer, !_bIncrease); //IndexWriter对象
             //启动符合格式索引,指定索引存储格式为true
             _indexWriter.SetUseCompoundFile(true);
             //设置文档字段值最大大小
@@ -90,7 +91,7 @@ namespace Pelderia.Search
                 docForum.Add(new Field("PostContent", Pelderia.DBUtility.Common.GetParserHtml(dr["PostContent"].ToString().Trim()), Field.Store.YES, Field.Index.TOKENIZED));
 
                 //获得所有未被索引回复集
-                DataTable dtReply = _indexSearcherBll.GetUnindexReplyPost(MainPostId, UnIndexReplyPostId);
+                DataTable dtReply = _indexSearcherBll.GetUnindexReplyPost(MainPostId, IndexedReplyPostId);
                 // A null reply table skips AddDocument, so that topic is not indexed although its
                 // ID has already raised the watermark.
                 if (dtReply == null)

@@ -57,7 +57,7 @@ namespace Pelderia.Search
         {
             resultCount = 0;
             Query query = new MultiFieldQueryParser(strField, new ChineseAnalyzer()).Parse(strQuery);
-            //只查所选论坛的主贴
+            //限定论坛
             if (strCategory != null && strCategory.Length > 0)
             {
                 BooleanQuery forumQuery = new BooleanQuery();
@@ -73,7 +73,7 @@ namespace Pelderia.Search
 
             Hits resultHits = indexSearcher.Search(query);
             resultCount = resultHits.Length();
-            //只留第nStart到nStart + nCount - 1条
+            //只留所要的一页
             DataTable tb = ShowHits(resultHits);
             for (int i = tb.Rows.Count - 1; i >= 0; i--)
             {

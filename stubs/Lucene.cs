@@ -2,6 +2,10 @@
 extern alias L;
 using L::Lucene.Net.Util;
 using L4 = L::Lucene.Net;
+using Lucene.Net.Analysis;
+using Lucene.Net.Documents;
+using Lucene.Net.Index;
+using Lucene.Net.Search;
 
 namespace Lucene.Net.Analysis
 {
@@ -44,9 +48,6 @@ namespace Lucene.Net.Documents
 
 namespace Lucene.Net.Index
 {
-    using Lucene.Net.Analysis;
-    using Lucene.Net.Documents;
-
     public class IndexWriter
     {
         private L4.Index.IndexWriter writer;
@@ -116,9 +117,6 @@ namespace Lucene.Net.Index
 
 namespace Lucene.Net.Search
 {
-    using Lucene.Net.Documents;
-    using Lucene.Net.Index;
-
     public class Query
     {
         internal L4.Search.Query Inner;
@@ -165,7 +163,6 @@ namespace Lucene.Net.Search
         }
     }
 
-    /// <summary>All hits of a search, in score order.</summary>
     public class Hits
     {
         internal L4.Search.IndexSearcher Searcher;
@@ -185,9 +182,6 @@ namespace Lucene.Net.Search
 
 namespace Lucene.Net.QueryParsers
 {
-    using Lucene.Net.Analysis;
-    using Lucene.Net.Search;
-
     public class MultiFieldQueryParser
     {
         private Classic.MultiFieldQueryParser parser;
