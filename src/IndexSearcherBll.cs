@@ -19,16 +19,16 @@ namespace Pelderia.BLL
             return Convert.ToInt32(DbHelperSQL.Query("SELECT ReplyPostId FROM IndexConfig").Rows[0][0]);
         }
 
-        public DataTable GetUnindexMainPost(int mainPostId)
+        public DataTable GetUnindexMainPost(int mainPostId, int replyPostId)
         {
-            return DbHelperSQL.Query("SELECT PostId, ForumId, AuthorId, AuthorName, PostTitle, PostContent FROM MainPost WHERE PostId > @PostId ORDER BY PostId",
-                "@PostId", mainPostId);
+            return DbHelperSQL.Query("SELECT PostId, ForumId, AuthorId, AuthorName, PostTitle, PostContent FROM MainPost WHERE PostId > @PostId OR PostId IN (SELECT PostId FROM ReplyPost WHERE ReplyPostId > @ReplyPostId) ORDER BY PostId",
+                "@PostId", mainPostId, "@ReplyPostId", replyPostId);
         }
 
-        public DataTable GetUnindexReplyPost(int mainPostId, int replyPostId)
+        public DataTable GetUnindexReplyPost(int mainPostId)
         {
-            return DbHelperSQL.Query("SELECT ReplyPostId, PostId, AuthorId, AuthorName, ReplyContent FROM ReplyPost WHERE PostId = @PostId AND ReplyPostId > @ReplyPostId ORDER BY ReplyPostId",
-                "@PostId", mainPostId, "@ReplyPostId", replyPostId);
+            return DbHelperSQL.Query("SELECT ReplyPostId, PostId, AuthorId, AuthorName, ReplyContent FROM ReplyPost WHERE PostId = @PostId ORDER BY ReplyPostId",
+                "@PostId", mainPostId);
         }
 
         public bool UpdateIndexConfigId(int mainPostId, int replyPostId)

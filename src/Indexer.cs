@@ -37,6 +37,7 @@ namespace Pelderia.Search
         /// <summary>
         /// Indexes topics after the stored main-post watermark, one document per topic, then saves
         /// the new highest topic and reply IDs; returns false only if saving them fails.
+        /// A topic with replies after the stored reply watermark is indexed again with all replies.
         /// </summary>
         public bool CreateForumIndex()
         {
@@ -44,10 +45,9 @@ namespace Pelderia.Search
             int UnIndexMainPostId = _indexSearcherBll.GetUnIndexMainPostId();
             //获得未索引回复ID
             int UnIndexReplyPostId = _indexSearcherBll.GetUnIndexReplyPostId();
-            int IndexedReplyPostId = UnIndexReplyPostId;
 
             //获得未被索引主贴集
-            DataTable dt = _indexSearcherBll.GetUnindexMainPost(UnIndexMainPostId);
+            DataTable dt = _indexSearcherBll.GetUnindexMainPost(UnIndexMainPostId, UnIndexReplyPostId);
 
             //若索引目录不存在则新建
             bool bIndexExist = System.IO.Directory.Exists(_strIndexDir);//判断目录是否存在
@@ -90,13 +90,11 @@ namespace Pelderia.Search
                 docForum.Add(new Field("PostTitle", dr["PostTitle"].ToString().Trim(), Field.Store.YES, Field.Index.TOKENIZED));
                 docForum.Add(new Field("PostContent", Pelderia.DBUtility.Common.GetParserHtml(dr["PostContent"].ToString().Trim()), Field.Store.YES, Field.Index.TOKENIZED));
 
-                //获得所有未被索引回复集
-                DataTable dtReply = _indexSearcherBll.GetUnindexReplyPost(MainPostId, IndexedReplyPostId);
-                // A null reply table skips AddDocument, so that topic is not indexed although its
-                // ID has already raised the watermark.
+                //获得该主贴所有回复集
+                DataTable dtReply = _indexSearcherBll.GetUnindexReplyPost(MainPostId);
                 if (dtReply == null)
                 {
-                    continue;
+                    dtReply = new DataTable();
                 }
 
                 foreach (DataRow drReply in dtReply.Rows)
@@ -116,7 +114,7 @@ namespace Pelderia.Search
                     docForum.Add(new Field("ReplyContent", Pelderia.DBUtility.Common.GetParserHtml(drReply["ReplyContent"].ToString().Trim()), Field.Store.YES, Field.Index.TOKENIZED));
                 }
 
-                _indexWriter.AddDocument(docForum);
+                _indexWriter.UpdateDocument(new Term("mainPostId", MainPostId.ToString()), docForum);
             }
             // Optimize and Close must run before the watermarks are saved; an exception earlier
             // leaves the stored IDs unchanged.

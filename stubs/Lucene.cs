@@ -88,9 +88,9 @@ namespace Lucene.Net.Index
             writer.Config.MaxBufferedDocs = value;
         }
 
-        public void AddDocument(Document doc)
+        public void UpdateDocument(Term term, Document doc)
         {
-            writer.AddDocument(doc.Inner);
+            writer.UpdateDocument(term.Inner, doc.Inner);
         }
 
         public void Optimize()

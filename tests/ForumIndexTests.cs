@@ -60,11 +60,13 @@ namespace Pelderia.Search.Tests
             Assert.Equal("2", Query("镜像", 0).Rows[0]["mainPostId"]);
             Assert.Equal("2", Query("日志", 0).Rows[0]["mainPostId"]);
 
-            // An increase keeps the topics indexed before.
+            // An increase keeps the topics indexed before and rebuilds topic 1 with its new reply.
             Post(Topic, 3, 7, "数据库迁移");
+            Post(Reply, 14, 1, "归档");
             new Indexer(index, true).CreateForumIndex();
             Query("数据库", 0);
             Assert.Equal(3, total);
+            Assert.Equal("1", Query("+同意 +归档", 0).Rows[0]["mainPostId"]);
         }
     }
 }
